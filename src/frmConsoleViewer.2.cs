@@ -166,7 +166,7 @@ namespace PELDEBEX.Client.Console.Viewer
         [STAThread]
         static void Main()
         {
-            Application.Run(new frmConsoleViewer());
+            Application.Run(new FrmConsoleViewer());
         }
 
         private void frmConsoleViewer_Load(object sender, EventArgs e)
