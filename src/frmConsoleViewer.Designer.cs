@@ -84,6 +84,7 @@ namespace PELDEBEX.Client.Console.Viewer
             this.m_statusBar.Panels.AddRange(new System.Windows.Forms.StatusBarPanel[] {
             this.m_statusBarPanel});
             this.m_statusBar.Size = new System.Drawing.Size(696, 22);
+            this.m_statusBar.ShowPanels = true;
             this.m_statusBar.TabIndex = 5;
             // 
             // m_statusBarPanel
