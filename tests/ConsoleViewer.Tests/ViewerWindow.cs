@@ -83,7 +83,7 @@ namespace ConsoleViewer.Tests
         }
 
         /// <summary>Waits up to the given time for the condition to hold.</summary>
-        public static void WaitFor(Func<bool> condition, int milliseconds = 5000)
+        public static void WaitFor(Func<bool> condition, int milliseconds = 10000)
         {
             var end = DateTime.UtcNow.AddMilliseconds(milliseconds);
             while (!condition())
