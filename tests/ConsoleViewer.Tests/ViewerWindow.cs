@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using PELDEBEX.Client.Console.Viewer;
 using Xunit;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace ConsoleViewer.Tests
 {
@@ -76,12 +76,6 @@ namespace ConsoleViewer.Tests
         /// <summary>The first open window that is not the viewer, such as its save dialog.</summary>
         public Form? OtherWindow() => Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != Form));
 
-        public void Close()
-        {
-            Ui(() => Form.Close());
-            _thread.Join();
-        }
-
         /// <summary>Waits up to the given time for the condition to hold.</summary>
         public static void WaitFor(Func<bool> condition, int milliseconds = 10000)
         {
@@ -98,7 +92,11 @@ namespace ConsoleViewer.Tests
 
         public void Dispose()
         {
-            if (_thread.IsAlive) Close();
+            if (_thread.IsAlive)
+            {
+                Ui(() => Form.Close());
+                _thread.Join();
+            }
             Console.SetOut(_originalOut);
         }
     }
