@@ -39,8 +39,7 @@ namespace ConsoleViewer.Tests
         public void Pause_HoldsWritesUntilReleasedThenShowsThemFirst()
         {
             using var viewer = new ViewerWindow();
-            System.Console.Write("before ");
-            ViewerWindow.WaitFor(() => viewer.Text == "before ");
+            viewer.WriteAndWait("before ");
 
             viewer.Click("Pause");
             WriteFromOtherThread("held1 ", "held2 ");
@@ -71,8 +70,7 @@ namespace ConsoleViewer.Tests
         public void CopyAll_ButtonAndCtrlShiftCPutTheWholeTextOnTheClipboard()
         {
             using var viewer = new ViewerWindow();
-            System.Console.Write("line 1\nline 2");
-            ViewerWindow.WaitFor(() => viewer.Text == "line 1\nline 2");
+            viewer.WriteAndWait("line 1\nline 2");
 
             // The keys come first: the button leaves the whole text selected, and the text box copies
             // a selection by itself.
@@ -89,8 +87,7 @@ namespace ConsoleViewer.Tests
         public void Save_ButtonAndCtrlSWriteTheWholeTextToTheChosenFile()
         {
             using var viewer = new ViewerWindow();
-            System.Console.Write("saved\ntext");
-            ViewerWindow.WaitFor(() => viewer.Text == "saved\ntext");
+            viewer.WriteAndWait("saved\ntext");
 
             // A folder of its own, without images: Mono's dialog can hang on closing while it still
             // makes thumbnails of the folder's images.
@@ -130,14 +127,12 @@ namespace ConsoleViewer.Tests
         public void Clear_EmptiesTheViewAndLaterOutputStillAppears()
         {
             using var viewer = new ViewerWindow();
-            System.Console.Write("old text");
-            ViewerWindow.WaitFor(() => viewer.Text == "old text");
+            viewer.WriteAndWait("old text");
 
             viewer.Click("Clear");
             Assert.Equal(string.Empty, viewer.Text);
 
-            System.Console.Write("new text");
-            ViewerWindow.WaitFor(() => viewer.Text == "new text");
+            viewer.WriteAndWait("new text");
         }
 
         [Fact]
@@ -162,8 +157,7 @@ namespace ConsoleViewer.Tests
         public void RightClick_ShowsNoContextMenu()
         {
             using var viewer = new ViewerWindow();
-            System.Console.Write("some text");
-            ViewerWindow.WaitFor(() => viewer.Text == "some text");
+            viewer.WriteAndWait("some text");
 
             viewer.RightClickView();
             Thread.Sleep(500);

@@ -42,6 +42,13 @@ namespace ConsoleViewer.Tests
 
         public string Text => Ui(() => View.Text);
 
+        /// <summary>Writes to the console and waits until the view shows just that text.</summary>
+        public void WriteAndWait(string text)
+        {
+            Console.Write(text);
+            WaitFor(() => Text == text);
+        }
+
         public T Ui<T>(Func<T> func) => (T)Form.Invoke(func);
 
         public void Ui(Action action) => Form.Invoke(action);
