@@ -152,8 +152,6 @@ namespace DevExpress.XtraBars
 
     public class BarButtonItem : BarItem
     {
-        private BarButtonStyle buttonStyle;
-
         public BarButtonItem()
         {
             Button.CheckedChanged += (sender, e) => DownChanged?.Invoke(this, new ItemClickEventArgs());
@@ -165,12 +163,8 @@ namespace DevExpress.XtraBars
         /// <summary>With <see cref="BarButtonStyle.Check"/>, a click toggles <see cref="Down"/>.</summary>
         public BarButtonStyle ButtonStyle
         {
-            get => buttonStyle;
-            set
-            {
-                buttonStyle = value;
-                Button.CheckOnClick = value == BarButtonStyle.Check;
-            }
+            get => Button.CheckOnClick ? BarButtonStyle.Check : BarButtonStyle.Default;
+            set => Button.CheckOnClick = value == BarButtonStyle.Check;
         }
 
         public bool Down
