@@ -177,9 +177,13 @@ namespace PELDEBEX.Client.Console.Viewer
                 {
                         _consoleWriter = new StringWriter();
                         var sb = _consoleWriter.GetStringBuilder();
+                        var standardOutput = System.Console.Out;
                         // Every later Console.Write in the process goes into this writer until
-                        // something else replaces Console.Out.
+                        // the loop ends and the previous Console.Out is put back.
                         System.Console.SetOut(_consoleWriter);
+                        // Console.Out is now a synchronized wrapper that locks itself on each
+                        // write, so holding that lock keeps writers out of the buffer.
+                        var output = System.Console.Out;
                         Action<string> addText = SetText;
 
                         while (!_stopLoop)
@@ -189,8 +193,15 @@ namespace PELDEBEX.Client.Console.Viewer
                                         // Runs every 100 ms because of the Sleep in finally, and
                                         // that includes the empty-buffer continue, so the loop
                                         // never spins.
-                                        _consoleWriter.Flush();
-                                        var text = sb.ToString();
+                                        string text;
+                                        lock (output)
+                                        {
+                                                _consoleWriter.Flush();
+                                                text = sb.ToString();
+                                                // Drop the characters just read while no writer
+                                                // can touch the buffer.
+                                                sb.Remove(0, text.Length);
+                                        }
 
                                         if (string.IsNullOrEmpty(text)) 
                                                 continue;
@@ -199,10 +210,6 @@ namespace PELDEBEX.Client.Console.Viewer
                                         // waiting, so a busy UI never blocks this loop; SetText
                                         // runs there in arrival order.
                                         BeginInvoke(addText, text);
-                                        // Drop only the characters just read; anything written
-                                        // between ToString and Remove stays in the buffer for the
-                                        // next pass.
-                                        sb.Remove(0, text.Length);
                                         continue;
                                 }
                                 catch (ThreadAbortException exc)
@@ -228,6 +235,8 @@ namespace PELDEBEX.Client.Console.Viewer
                                         Thread.Sleep(100);
                                 }
                         }
+
+                        System.Console.SetOut(standardOutput);
                 }
 
                 private void SaveToFile()

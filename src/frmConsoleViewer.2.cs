@@ -94,9 +94,13 @@ namespace PELDEBEX.Client.Console.Viewer
         {
             m_outputStream = new StringWriter();
             StringBuilder sb = m_outputStream.GetStringBuilder();
+            TextWriter standardOutput = System.Console.Out;
             // All later Console.Write calls in the process go into this StringWriter's buffer
-            // until SetOut is changed again.
+            // until the loop ends and the previous Console.Out is put back.
             System.Console.SetOut(m_outputStream);
+            // Console.Out is now a synchronized wrapper that locks itself on each write, so
+            // holding that lock keeps writers out of the buffer.
+            TextWriter output = System.Console.Out;
 
             String content;
             UpdateDisplayDlg updateDlg = new UpdateDisplayDlg(updateDisplay);
@@ -104,17 +108,18 @@ namespace PELDEBEX.Client.Console.Viewer
             {
                 try
                 {
-                    m_outputStream.Flush();
-                    content = sb.ToString();
+                    lock (output)
+                    {
+                        m_outputStream.Flush();
+                        content = sb.ToString();
+                        // Drop the part just read while no writer can touch the buffer.
+                        sb.Remove(0, content.Length);
+                    }
                     if (content != null && content != "")
                     {
                         // BeginInvoke posts a copy of the text to the UI thread and does not wait,
                         // so a slow display does not stall this loop.
                         BeginInvoke(updateDlg, new object[] { content });
-
-                        // Drop only the part just shown, not the whole buffer: text the console
-                        // wrote after ToString() stays for the next pass instead of being lost.
-                        sb.Remove(0, content.Length);
                     }
                 }
                 catch (System.IO.IOException ex)
@@ -134,6 +139,8 @@ namespace PELDEBEX.Client.Console.Viewer
                     Thread.Sleep(100);
                 }
             }
+
+            System.Console.SetOut(standardOutput);
         }
 
         private void saveFile()

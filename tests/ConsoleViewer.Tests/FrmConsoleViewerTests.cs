@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using PELDEBEX.Client.Console.Viewer;
 using PELDEBEX.Client.Language;
 using Xunit;
 
@@ -25,14 +27,27 @@ namespace ConsoleViewer.Tests
             writer.Join();
         }
 
-        [Fact]
-        public void Capture_ShowsWritesFromAnotherThreadInOrder()
+        [Theory]
+        [InlineData(typeof(FrmConsoleViewer))]
+        [InlineData(typeof(frmConsoleViewer))]
+        public void Capture_ShowsWritesFromAnotherThreadInOrder(Type viewerType)
         {
-            using var viewer = new ViewerWindow();
+            using var viewer = new ViewerWindow(viewerType);
 
             WriteFromOtherThread("one ", "two ", "three ", "four");
 
             ViewerWindow.WaitFor(() => viewer.Text == "one two three four");
+
+            // Writes that keep coming while the capture thread empties its buffer are all kept.
+            var expected = new StringBuilder(viewer.Text);
+            var end = DateTime.UtcNow.AddSeconds(1);
+            for (var i = 0; DateTime.UtcNow < end; i++)
+            {
+                System.Console.Write(i + "\n");
+                expected.Append(i + "\n");
+                Thread.SpinWait(5000);
+            }
+            ViewerWindow.WaitFor(() => viewer.Text == expected.ToString());
         }
 
         [Fact]
@@ -165,17 +180,24 @@ namespace ConsoleViewer.Tests
             Assert.False(viewer.Ui(() => viewer.View.ContextMenuStrip?.Visible ?? false));
         }
 
-        [Fact]
-        public void Close_EndsTheCaptureThread()
+        [Theory]
+        [InlineData(typeof(FrmConsoleViewer), "_thread")]
+        [InlineData(typeof(frmConsoleViewer), "m_threadListening")]
+        public void Close_EndsTheCaptureThreadAndGivesTheConsoleBack(Type viewerType, string threadField)
         {
-            var viewer = new ViewerWindow();
-            var capture = (Thread)typeof(PELDEBEX.Client.Console.Viewer.FrmConsoleViewer)
-                .GetField("_thread", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(viewer.Form);
+            var standardOutput = System.Console.Out;
+            var before = new StringWriter();
+            System.Console.SetOut(before);
+            var viewer = new ViewerWindow(viewerType);
+            var capture = (Thread)viewerType.GetField(threadField, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(viewer.Form);
             Assert.True(capture.IsAlive);
 
             viewer.Dispose();
 
             Assert.False(capture.IsAlive);
+            System.Console.Write("after close");
+            System.Console.SetOut(standardOutput);
+            Assert.Equal("after close", before.ToString());
         }
     }
 }

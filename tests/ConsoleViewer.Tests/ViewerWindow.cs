@@ -13,19 +13,20 @@ using Xunit;
 namespace ConsoleViewer.Tests
 {
     /// <summary>
-    /// A console viewer as the program starts it, shown on an STA thread with its own message loop.
+    /// A console viewer as the program starts it, or the earlier viewer, shown on an STA thread with
+    /// its own message loop.
     /// </summary>
     internal sealed class ViewerWindow : IDisposable
     {
         private readonly TextWriter _originalOut = Console.Out;
         private readonly Thread _thread;
 
-        public ViewerWindow()
+        public ViewerWindow(Type? viewerType = null)
         {
             using var shown = new ManualResetEventSlim();
             _thread = new Thread(() =>
             {
-                Form = new FrmConsoleViewer();
+                Form = (Form)Activator.CreateInstance(viewerType ?? typeof(FrmConsoleViewer));
                 Form.Shown += (sender, e) => shown.Set();
                 Application.Run(Form);
             });
@@ -36,7 +37,7 @@ namespace ConsoleViewer.Tests
             WaitFor(() => Console.Out != _originalOut);
         }
 
-        public FrmConsoleViewer Form { get; private set; } = null!;
+        public Form Form { get; private set; } = null!;
 
         public RichTextBox View => Ui(() => Controls(Form).OfType<RichTextBox>().Single());
 
@@ -104,7 +105,6 @@ namespace ConsoleViewer.Tests
                 Ui(() => Form.Close());
                 _thread.Join();
             }
-            Console.SetOut(_originalOut);
         }
     }
 }
