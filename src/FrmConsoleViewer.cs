@@ -252,10 +252,9 @@ namespace PELDEBEX.Client.Console.Viewer
                         }
 
                         // OpenFile creates or overwrites the chosen file; closing the writer also
-                        // closes that stream.
-                        var writer = new StreamWriter(saveFileDlg.OpenFile());
+                        // closes that stream, even when writing fails.
+                        using var writer = new StreamWriter(saveFileDlg.OpenFile());
                         writer.Write(richEditControl.Text);
-                        writer.Close();
                 }
                 
                 private void CopyFromRichEditControl()

@@ -151,9 +151,11 @@ namespace PELDEBEX.Client.Console.Viewer
             if (result == DialogResult.OK)
             {
                 Stream s = m_saveFileDialog.OpenFile();
-                StreamWriter writer = new StreamWriter(s);
-                writer.Write(m_txtDisplay.Text);
-                writer.Close();
+                // Disposing the writer closes the file even when writing fails.
+                using (StreamWriter writer = new StreamWriter(s))
+                {
+                    writer.Write(m_txtDisplay.Text);
+                }
             }
         }
 
