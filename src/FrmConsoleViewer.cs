@@ -33,7 +33,7 @@ namespace PELDEBEX.Client.Console.Viewer
                 /// Holds text written while the view is paused; it is only touched on the UI
                 /// thread.
                 /// </summary>
-                private StringBuilder _line;
+                private StringBuilder _pausedText;
 
                 public FrmConsoleViewer()
                 {
@@ -88,9 +88,9 @@ namespace PELDEBEX.Client.Console.Viewer
 
                 private void FrmConsoleViewer_Load(object? sender, EventArgs e)
                 {
-                        // Must exist before the capture thread starts, because SetText reads _line
-                        // on every call.
-                        _line = new StringBuilder();
+                        // Must exist before the capture thread starts, because SetText reads
+                        // _pausedText on every call.
+                        _pausedText = new StringBuilder();
                         _thread = new Thread(ShowConsoleThread) { Name = nameof(ShowConsoleThread), IsBackground = true };
                         _thread.Start();
                 } 
@@ -148,22 +148,22 @@ namespace PELDEBEX.Client.Console.Viewer
 
                 private void SetText(string text)
                 {
-                        // While paused, text collects in _line and nothing reaches the view; the
-                        // capture thread keeps emptying its buffer, so nothing is lost.
+                        // While paused, text collects in _pausedText and nothing reaches the view;
+                        // the capture thread keeps emptying its buffer, so nothing is lost.
                         if (_isPaused)
                         {
-                                _line.Append(text);
+                                _pausedText.Append(text);
                                 return;
                         }
                 
                         // The first call after a pause is released sends everything held back plus
                         // the new text as one append. For example, "a" and "b" held, then "c"
                         // arrives, gives "abc".
-                        if (_line.Length != 0)
+                        if (_pausedText.Length != 0)
                         {
-                                _line.Append(text);
-                                text = _line.ToString();
-                                _line.Length = 0;
+                                _pausedText.Append(text);
+                                text = _pausedText.ToString();
+                                _pausedText.Length = 0;
                         }
                 
                         // Appending and then moving the caret to the end keeps the newest output
