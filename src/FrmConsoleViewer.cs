@@ -210,7 +210,6 @@ namespace PELDEBEX.Client.Console.Viewer
                                         // waiting, so a busy UI never blocks this loop; SetText
                                         // runs there in arrival order.
                                         BeginInvoke(addText, text);
-                                        continue;
                                 }
                                 catch (ThreadAbortException exc)
                                 {
